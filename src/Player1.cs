@@ -1,0 +1,805 @@
+using System;
+using System.Linq;
+using System.Drawing;
+using System.Threading;
+
+//Relation 0
+//public class Player1 is the player that plays the game
+//EndR 0
+namespace ElleVan
+{
+    /// <summary>
+    /// Each pass of Run sends the keys chosen in the previous pass, reads one frame, rebuilds the
+    /// game state from it and picks new keys.
+    /// </summary>
+    public class Player1
+    {
+        //Relation 1
+        //private Connection connection is the connection with the network
+        //EndR 1
+        private Connection connection;
+
+        //Relation 2
+        //private string name is the player's name
+        private string name;
+        //EndR 2
+
+        //Relation 3
+        //private Graphics myG is object to draw the vector to and from
+        private Graphics myG;
+        //EndR 3
+
+        //Relation 4
+        //private VectorMachine vm is the object to read the vectorarray
+        //EndR 4
+        private VectorMachine vm;
+
+        //Relation 5
+        //private GameStatus game is the GameStatus object to be used on the screen
+        private GameStatus game;
+        private bool doGraphics;
+        private bool doVectors;
+        private bool doText;
+        private Form1 myF;
+        private bool doKeys;
+        private bool doTarget;
+        //EndR 5
+
+        public Player1()
+        {
+            // This constructor makes its own Connection.
+            connection = new Connection();
+            name = "Player1";
+            doGraphics = false;
+            doVectors = false;
+            doText = false;
+            doKeys = true;
+        }
+
+        public Player1(Connection connection)
+        {
+            this.connection = connection;
+            name = "Player1";
+            doGraphics = false;
+            doVectors = false;
+            doText = false;
+            doKeys = true;
+        }
+
+        public Player1(Connection connection, string name)
+        {
+            this.connection = connection;
+            this.name = name;
+            doGraphics = false;
+            doVectors = false;
+            doText = false;
+            doKeys = true;
+        }
+
+        public Player1(Connection connection, string name, Graphics g)
+        {
+            this.connection = connection;
+            this.name = name;
+            myG = g;
+            doGraphics = true;
+            doVectors = false;
+            doText = false;
+            doKeys = true;
+        }
+
+        public Player1(Connection connection, string name, Graphics g, Form1 f)
+        {
+            this.connection = connection;
+            this.name = name;
+            myG = g;
+            myF = f;
+            // With a form, all five flags come from it. The other constructors leave doTarget
+            // false and set the rest themselves.
+            myF.actBooleans(ref doGraphics, ref doVectors, ref doText, ref doKeys, ref doTarget);
+            myF.addText("Player created!");
+        }
+
+        //Relation 0
+        //void Run() is the running point of the Player1 class
+        internal void Run()
+        {
+
+            //Relation 1
+            //Declare FramePacket frame
+            FramePacket frame = new FramePacket();
+            //EndR 1;
+
+            //Relation 2
+            //Declare KeysPacket keys
+            KeysPacket keys = new KeysPacket();
+            //EndR 2;
+
+            //Relation 3
+            //GameStatus to be defined
+            game = new GameStatus();
+            //EndR 3;
+
+            //Relation 4
+            //Declare FlyingObject[] hot, closeCall
+            FlyingObject[] hot, closeCall;
+            //EndR 4;
+
+            //Relation 5
+            //Declare char buffer
+            char buffer = '\0';
+            //EndR 5;
+
+            //Relation 6
+            //Declare int th
+            //EndR 6;
+            int th = 0;
+
+            //Relation 7
+            //Clear keys
+            keys.clear();
+            //EndR 7;
+
+            //Relation 8
+            //Forever loop
+            while (true)
+            {
+
+                //Relation 9
+                //Thread.Sleep(1)
+                Thread.Sleep(1);
+                //EndR 9;
+
+                //Relation 27
+                //Increment iterator;
+                th++;
+                //EndR 27;
+
+                //relation 10
+                //Increment ping
+                keys.ping++;
+                //EndR 10;
+
+                //Relation 11
+
+                //if ping is 255, then clear ping
+                if (keys.ping > 255)
+                    keys.ping = (char)0;
+                //EndR 11;
+
+                //Relation 12
+                //Send data to the other string
+                connection.SendPacket(keys, name);
+                //EndR 12;
+
+                //Relation 13
+                //Receive the data from the other string
+                frame = connection.ReceivePacket();
+                //EndR 13;
+
+                //Relation 12
+                //If the frame is null, then continue the loop
+                if (frame == null) continue;
+                //EndR 12;
+
+                if (doText)
+                {
+                    myF.actText(Convert.ToByte(frame.frameno).ToString());
+                }
+
+                //Relation 71
+                //Declare ushort temporary Buffer equal to buffer + 1 in case buffer is 255
+                ushort temporaryBuffer = (ushort)(buffer + 1);
+                // buffer moves to the expected frame number before the check. On a mismatch it is
+                // reset to the received number, so a skip is reported once, not on every later
+                // frame. The ushort cast wraps 65535 + 1 to 0.
+                buffer = (char)temporaryBuffer;
+                //EndR 71;
+
+                //Relation 22
+                //if frame number is not buffer + 1 or ping is not the same as the one sent, then declare problem see FSR.2.1.4 point 2.5
+                if (frame.frameno != temporaryBuffer || frame.ping != keys.ping)
+                {
+                    // A mismatch in either the frame number or the echoed ping is logged.
+                    if (doText)
+                    {
+                        // The figures are the ping lag and the frame gap; expecting 5 and
+                        // receiving 7 prints a gap of 2.
+                        myF.actText(Convert.ToByte(frame.frameno).ToString(), (keys.ping - frame.ping).ToString(), (frame.frameno - buffer).ToString());
+
+                    }
+
+                    //EndR 22;
+
+                    //Relation 16
+                    //buffer is frame number
+                    buffer = frame.frameno;
+                    //Endr 16
+                }
+                if (myF != null)
+                {
+                    // Flags are re-read every frame, so toggles on the form take effect from the
+                    // next frame.
+                    myF.actBooleans(ref doGraphics, ref doVectors, ref doText, ref doKeys, ref doTarget);
+                }
+
+                //Relation 17
+                //if frame is not 0, then do inner
+                if (frame != null)
+                {
+
+                    //endR 17
+
+                    //declaration of variable internalLoopIterator
+                    int initInLoopIter, ininITlOOPiTER;
+                    //end of declaration
+
+                    //Relation 18
+                    //if the frame shows the game is over, then stop, also print all exceptions.
+                    if (frame.GameOver)
+                    {
+                        if (doText)
+                        {
+                            myF.addText("Game over");
+                        }
+                        Exception exp = frame.Exception;
+                        if (exp != null)
+                        {
+                            if (doText)
+                            {
+                                myF.addText("Exception(s) caught:");
+                            }
+                            for (; exp != null; exp = exp.InnerException)
+                            {
+                                if (doText)
+                                {
+                                    myF.addText("Exception-Message:" + exp.Message);
+                                }
+
+                            }
+                        }
+                        // Game over is the only way out of the loop. With text output on, every
+                        // exception in the inner chain is printed first.
+                        return;
+                    }
+                    //end OR 18
+
+                    //Relation 19
+                    //Clean keys
+                    keys.clear();
+                    //end OR 19
+
+                    //Relation 20
+                    //if graphics is activated, then draw lines from vectorram, else dont draw them
+                    if (doGraphics)
+                    {
+                        if (myG != null)
+                        {
+                            // The VectorMachine is created once, on the first drawn frame that has
+                            // a Graphics object, and reused after that.
+                            if (vm == null) vm = new VectorMachine(myG);
+
+                        }
+                        // The raw vector memory is drawn before it is interpreted.
+                        vm.drawArray(myG, frame.vectorram2);
+                    }
+                    //end OR 20
+
+                    //Relation 21
+                    //InterpretScreen
+                    InterpretScreen(frame, game);
+                    //end OR 21
+
+                    //Relation 28
+                    //Declare closestTargetDistance,
+                    int closestTargetDistance = Int32.MaxValue,
+                    //Declare closestTargetDX and closestTargetDy
+                        closestTargetDX = 0,
+                        closestTargetDY = 0;
+                    //EndR 28;
+
+                    //Relation 29
+                    //declaration of the turning score
+                    double carnegieMoveScore;
+
+                    //end of declaration
+                    if (game.ship_present)
+                    {
+                        // Without a visible ship or any target, no key is set, and the cleared
+                        // keys are sent at the top of the next iteration.
+                        if (game.nTargets > 0)
+                        {
+                            // Copying into arrays sized to the counts keeps slots past the counts
+                            // out of the sort and leaves the order in game untouched.
+                            hot = new FlyingObject[game.nTargets];
+                            for (initInLoopIter = 0; initInLoopIter < game.nTargets; initInLoopIter++)
+                            {
+                                hot[initInLoopIter] = game.targets[initInLoopIter];
+
+                            }
+
+                            closeCall = new FlyingObject[game.nFlyingObjects];
+                            for (initInLoopIter = 0; initInLoopIter < game.nFlyingObjects; initInLoopIter++)
+                            {
+                                closeCall[initInLoopIter] = game.flyingObjects[initInLoopIter];
+
+                            }
+
+                            //Relation 88
+                            //sorting the hot and closeCall arrays
+                            FlyingObject.defcon = 1;
+                            Array.Sort(hot);
+                            FlyingObject.defcon = 0;
+                            Array.Sort(closeCall);
+                            //EndR 88
+
+                            if (hot[0] != null)
+                            {
+                                // After sorting, hot[0] is the target the ship turns toward and
+                                // measures range to.
+                                closestTargetDY = hot[0].ndy;
+                                closestTargetDX = hot[0].ndx;
+                                //Relation 30
+                                //set smallest distance to the distance of the first target
+                                closestTargetDistance = hot[0].distance;
+                                //EndR 30;
+
+
+                                //Relation 24
+                                //If target-drawings are enabled, draw the target
+
+                                if (doTarget)
+                                {
+                                    if (doGraphics)
+                                    {
+                                        vm.DrawCircle(myG, Color.Orange, hot[0].x, hot[0].y, 46, 46);
+                                    }
+
+                                }
+                                //EndR 24;
+
+                                for (ininITlOOPiTER = 0; ininITlOOPiTER < game.nFlyingObjects; ininITlOOPiTER++)
+                                {
+                                    // Objects under 6400 are circled, and those under 900 trigger
+                                    // hyperspace. A distance of 0 never triggers a jump.
+                                    if (closeCall[ininITlOOPiTER].distance < 6400)
+                                    {
+                                        if (doTarget)
+                                        {
+                                            if (doGraphics)
+                                            {
+                                                vm.DrawCircle(myG, Color.Yellow, closeCall[ininITlOOPiTER].x, closeCall[ininITlOOPiTER].y, 40, 40);
+                                            }
+                                        }
+                                        if (closeCall[ininITlOOPiTER].distance < 900 && closeCall[ininITlOOPiTER].distance > 0)
+                                        {
+                                            if (doKeys) keys.hyperspace(true);
+                                        }
+                                    }
+                                    if (closeCall[ininITlOOPiTER].ObjType == "SHOT")
+                                    {
+                                        if (doTarget)
+                                        {
+                                            if (doGraphics)
+                                            {
+                                                vm.DrawCircle(myG, Color.Yellow, closeCall[ininITlOOPiTER].x, closeCall[ininITlOOPiTER].y, 40, 40);
+                                                if (closeCall[ininITlOOPiTER].distance < 1225 && closeCall[ininITlOOPiTER].distance > 0)
+                                                {
+                                                    if (doKeys) keys.hyperspace(true);
+                                                }
+                                            }
+                                        }
+                                    }
+                                }
+
+                                //Relation 122
+                                //cross product of the ship's direction and the direction to the closest target
+                                carnegieMoveScore = game.ship_dx * closestTargetDY - game.ship_dy * closestTargetDX;
+                                //EndR 122;
+
+                                //Relation 128
+                                //if carnegieMoveScore is postive, then turn left, else turn right
+                                if (carnegieMoveScore > 0)
+                                {
+                                    // The sign of the cross product picks the turn. Heading (1, 0)
+                                    // and target direction (0, 1) give 1·1 − 0·0 = 1, so the ship
+                                    // turns left.
+                                    if (doKeys) keys.left(true);
+                                }
+                                else
+                                {
+                                    // A score of 0, with the target straight ahead or behind, also
+                                    // turns right.
+                                    if (doKeys) keys.right(true);
+                                }
+                                //EndR 128
+
+                                //Relation 33
+                                //if the player's iterator is on a multiple of 2
+                                if (th % 2 == 0)
+                                {
+                                    //Relation 31
+                                    //If the target is within range or is the saucer, then fire.
+                                    if (closestTargetDistance < 160000 || hot[0].ObjType == "UFO")
+                                    {
+                                        // Fire is set only on even iterations, and keys are
+                                        // cleared every frame, so the fire key is pressed and
+                                        // released on alternate frames. The saucer is fired at
+                                        // from any range, other targets only below 160000.
+                                        if (doKeys) keys.fire(true);
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+        }
+        //EndR 8;
+
+        //void InterpretScreen(FramePacket packet, GameStatus game)
+        //that takes data received in a packet of information and updates the GameStatus game according to the information
+        private void InterpretScreen(FramePacket packet, GameStatus game)
+        {
+            //Relation 1
+            //declare ushort array vector with the reference of the vectorram inside the packet
+            ushort[] vector = packet.vectorram2;
+
+            //Relation 3
+            //variable declaration
+            int temporaryDX = 0, temporaryDY = 0;
+            //EndR 3;
+
+            //Relation 4
+            //variable declaration
+            int tempShotSize = 0, tempShotX = 0, enemyAngle = 0,
+            tempShotY = 0, vectorX = 0, vectorY = 0,
+            mt = 0, ms = 0, mv = 0, mu = 0, myR = 0;
+            //EndR 4;
+
+            //Relation 6
+            //game clear for good started
+            game.clear();
+            // Unless byte 1 of the raw vector memory holds one of these two values, nothing is
+            // parsed and game stays as clear() left it.
+            if (packet.vectorram[1] != 0xe0 && packet.vectorram[1] != 0xe2) return;
+            int iterator = 1;
+            //EndR 6;
+
+            //Relation 7
+            //Main screenloop
+            while (iterator < 513)
+            {
+
+                //Relation 8
+                //Variable declaration
+                int temp = vector[iterator] >> 12;
+                //EndR 8;
+
+                //Relation 9
+                //Main game screen switch
+                switch (temp)
+                {
+                    //EndR 9;
+                    //Relation 10
+                    case 10:
+                        // A position pair: y comes from the low 10 bits of the first word, x from
+                        // the low 10 bits of the second, and size from its top four bits. These
+                        // stay in force for every following draw word until the next pair.
+                        tempShotY = vector[iterator] & 0x3ff;
+                        tempShotX = vector[iterator + 1] & 0x3ff;
+                        tempShotSize = vector[iterator + 1] >> 12;
+                        break;
+                    //EndR 10
+                    //Relation 11
+                    case 11:
+                        // Opcode 11 ends parsing: after the motion step it returns, so no later
+                        // word is read. Asteroids are paired with the previous frame by index, and
+                        // only when the count is unchanged and type and sf both match. Otherwise
+                        // they get no velocity and cannot become targets this frame.
+                        var tempS = 0;
+                        if (game.nasteroids > 0)
+                        {
+                            if (game.nasteroids == game.nasteroids_old)
+                            {
+                                for (; tempS < game.nasteroids; tempS++)
+                                {
+                                    if (game.asteroids[tempS].type == game.asteroids_old[tempS].type && game.asteroids[tempS].sf == game.asteroids_old[tempS].sf)
+                                    {
+                                        if (Mathematicus.vectorGen(game.asteroids[tempS], game.asteroids_old[tempS], game.ship_x, game.ship_y, true))
+                                        {
+                                            // Only asteroids for which vectorGen returns true
+                                            // become targets.
+                                            game.targets[game.nTargets++] = game.asteroids[tempS];
+                                        }
+                                        if (doGraphics && doVectors)
+                                        {
+                                            vm.drawDirectionVector(myG, Color.AliceBlue, game.asteroids[tempS].x, game.asteroids[tempS].y,
+                                                game.asteroids[tempS].dx * 10, game.asteroids[tempS].dy * 10);
+                                        }
+                                    }
+                                    // Every asteroid counts as a danger, whether or not it was
+                                    // matched.
+                                    game.flyingObjects[game.nFlyingObjects++] = game.asteroids[tempS];
+
+                                }
+                            }
+                        }
+                        if (game.nshots > 0)
+                        {
+                            for (int tempJ = 0; tempJ < game.nshots; tempJ++)
+                            {
+                                bool tempBool = false;
+                                game.shots[tempJ].from_enemy = false;
+                                for (int tempK = 0; tempK < game.nshots_old; tempK++)
+                                {
+                                    if (game.shots_old[tempK] != null)
+                                    {
+                                        if (game.shots[tempJ].x > game.shots_old[tempK].x)
+                                        {
+                                            mu = game.shots[tempJ].x;
+                                            mv = game.shots_old[tempK].x;
+                                        }
+                                        else
+                                        {
+                                            mu = game.shots_old[tempK].x;
+                                            mv = game.shots[tempJ].x;
+                                        }
+                                        if (game.shots[tempJ].y > game.shots_old[tempK].y)
+                                        {
+                                            ms = game.shots[tempJ].y;
+                                            mt = game.shots_old[tempK].y;
+                                        }
+                                        else
+                                        {
+                                            ms = game.shots_old[tempK].y;
+                                            mt = game.shots[tempJ].y;
+                                        }
+                                        // A shot is the same as an old one when both axes differ
+                                        // by at most 10. For example, new (100, 50) and old (94,
+                                        // 58) match, since 6 and 8 are within 10.
+                                        if (mu - mv <= 10 && ms - mt <= 10)
+                                        {
+                                            Mathematicus.vectorGen(game.shots[tempJ], game.shots_old[tempK], game.ship_x, game.ship_y, false);
+                                            tempBool = true;
+                                            // Nulling the matched old shot keeps it from pairing
+                                            // with a second new shot, and setting tempK to the
+                                            // count ends the inner loop.
+                                            game.shots_old[tempK] = null;
+                                            tempK = game.nshots_old;
+                                        }
+                                    }
+                                }
+                                if (tempBool)
+                                {
+                                    if (doGraphics && doVectors) vm.drawDirectionVector(myG, Color.AliceBlue, game.shots[tempJ].x, game.shots[tempJ].y,
+                                        game.shots[tempJ].dx * 10, game.shots[tempJ].dy * 10);
+                                }
+                                else
+                                {
+                                    // A shot with no match in the previous frame is new. It is
+                                    // marked as the saucer's when it lies within 40 of the saucer
+                                    // on both axes; otherwise it is taken as the player's own.
+                                    if (game.saucer_present)
+                                    {
+                                        if (game.shots[tempJ].x > game.saucer_x)
+                                        {
+                                            mu = game.shots[tempJ].x;
+                                            mv = game.saucer_x;
+                                        }
+                                        else
+                                        {
+                                            mv = game.shots[tempJ].x;
+                                            mu = game.saucer_x;
+                                        }
+                                        if (game.shots[tempJ].y > game.saucer_y)
+                                        {
+                                            ms = game.shots[tempJ].y;
+                                            mt = game.saucer_y;
+                                        }
+                                        else
+                                        {
+                                            mt = game.shots[tempJ].y;
+                                            ms = game.saucer_y;
+                                        }
+                                        if (mu - mv <= 40 && ms - mt <= 40)
+                                        {
+                                            game.shots[tempJ].from_enemy = true;
+                                        }
+                                        else
+                                        {
+                                            game.shots[tempJ].from_enemy = false;
+                                        }
+                                    }
+                                    else
+                                    {
+                                        game.shots[tempJ].from_enemy = false;
+                                    }
+                                }
+                                // Only enemy shots go into flyingObjects, so the player's own
+                                // shots never trigger a hyperspace jump.
+                                if (game.shots[tempJ].from_enemy)
+                                {
+                                    game.flyingObjects[game.nFlyingObjects++] = game.shots[tempJ];
+                                }
+                            }
+                        }
+                        if (game.saucer_present)
+                        {
+                            // An old position of (0, 0) is read as no earlier sighting, so the
+                            // saucer gets no velocity and cannot be a target in its first frame.
+                            if (game.saucer_old_x != 0 || game.saucer_old_y != 0)
+                            {
+                                if (Mathematicus.vectorGen(game.saucer, game.saucer_old, game.ship_x, game.ship_y, true))
+                                {
+                                    game.targets[game.nTargets++] = game.saucer;
+                                }
+                                if (doGraphics && doVectors)
+                                {
+                                    vm.drawDirectionVector(myG, Color.AliceBlue, game.saucer.x, game.saucer.y,
+                                        game.saucer.dx * 10, game.saucer.dy * 10);
+                                }
+                                game.flyingObjects[game.nFlyingObjects++] = game.saucer;
+                            }
+                        }
+                        if (game.ship_present)
+                        {
+                            // The same (0, 0) rule applies to the ship: no motion or angle is
+                            // worked out until it has an earlier position.
+                            if (game.ship_old_x != 0 || game.ship_old_y != 0)
+                            {
+                                Mathematicus.vectorGen(game.ship, game.ship_old, game.ship_x, game.ship_y, false);
+                                if (doGraphics && doVectors)
+                                {
+                                    vm.drawDirectionVector(myG, Color.AliceBlue, game.ship.x, game.ship.y,
+                                        game.ship.dx * 10, game.ship.dy * 10);
+                                }
+                                // The angle is taken from the ship position and the heading found
+                                // while parsing.
+                                game.ship.angle = Mathematicus.calcAngle(game.ship_x, game.ship_y, game.ship_dx, game.ship_dy);
+                                if (doText)
+                                {
+                                    myF.actAngle(game.ship.angle.ToString());
+                                }
+                            }
+
+                        }
+                        // Everything after this opcode in the vector memory is ignored.
+                        return;
+                    //EndR 11;
+                    //Relation 12
+                    case 12:
+                        // The low 12 bits pick what is drawn at the last position. The first four
+                        // values give asteroid types 1 to 4, the fifth marks the saucer, and any
+                        // other value is ignored.
+                        int command = vector[iterator] & 0xfff;
+                        switch (command)
+                        {
+                            //Relation 13
+                            case 2291:
+                                game.asteroids[game.nasteroids++].set(tempShotX, tempShotY, 1, tempShotSize);
+                                break;
+                            //Endr 13
+                            //Relation 14
+                            case 2303:
+                                game.asteroids[game.nasteroids++].set(tempShotX, tempShotY, 2, tempShotSize);
+                                break;
+                            //EndR 14
+                            //Relation 15
+                            case 2317:
+                                game.asteroids[game.nasteroids++].set(tempShotX, tempShotY, 3, tempShotSize);
+                                break;
+                            //EndR 15
+                            //Relation 16
+                            case 2330:
+                                game.asteroids[game.nasteroids++].set(tempShotX, tempShotY, 4, tempShotSize);
+                                break;
+                            //EndR 16
+                            //Relation 17
+                            case 2345:
+                                game.saucer_present = true;
+                                game.saucer_x = tempShotX;
+                                game.saucer_y = tempShotY;
+                                game.saucer_size = tempShotSize;
+                                game.saucer.set(tempShotX, tempShotY, tempShotSize);
+                                break;
+                                //EndR 17;
+                        }
+                        break;
+                    //Relation 18
+                    case 13:
+                        // Opcodes 13 and 14 end parsing without reaching case 11, so this frame
+                        // adds no targets or flying objects.
+                        return;
+                    //EndR 18
+                    //Relation 19
+                    case 14:
+                        return;
+                    //EndR 19
+                    //Relation 20
+                    case 15:
+                        break;
+                    //EndR 20
+                    //Relation 21
+                    default:
+                        //Relation 22
+                        //Read the signed x and y of the vector
+                        vectorX = vector[iterator] & 0x3ff;
+                        // Bit 0x400 is a sign over a 10-bit magnitude, so low bits 0x405 read as
+                        // -5, not as a two's-complement value.
+                        if ((vector[iterator] & 0x400) != 0) vectorX = -vectorX;
+
+                        vectorY = vector[iterator + 1] & 0x3ff;
+                        if ((vector[iterator + 1] & 0x400) != 0) vectorY = -vectorY;
+                        //EndR 22;
+
+                        //Relation 23
+                        //read the upper bits of the second word
+                        enemyAngle = vector[iterator + 1] >> 12;
+                        //EndR 23;
+
+                        //Relation 24
+                        //if the vector has no length and full intensity, then it is a shot
+                        if (vectorY == 0 && vectorX == 0 && enemyAngle == 15)
+                        {
+                            // A zero-length vector whose second word has top nibble 15 is stored
+                            // as a shot at the current position.
+                            game.shots[game.nshots++].set(tempShotX, tempShotY);
+                        }
+                        //EndR 24;
+
+                        //Relation 25
+                        //If the vector belongs to the ship, then read the ship's direction
+                        if (temp == 6 && enemyAngle == 12 && vectorY != 0 && vectorX != 0)
+                        {
+                            // The ship is read from two consecutive opcode-6 vectors of brightness
+                            // 12. The first is held in temporaryDX/DY, and the second gives the
+                            // heading as their difference. Any other vector in between drops myR
+                            // from 1 back to 0. Once myR is 2, later matches are ignored, so only
+                            // the first such pair in a frame counts.
+                            switch (myR)
+                            {
+
+                                //Relation 27
+                                case 0:
+                                    temporaryDX = vectorY;
+                                    temporaryDY = vectorX;
+                                    myR++;
+                                    break;
+                                //EndR 27;
+                                //Relation 28
+                                case 1:
+                                    game.ship_present = true;
+                                    game.ship_x = tempShotX;
+                                    game.ship_y = tempShotY;
+                                    // DX is built from the vectorY components and DY from vectorX.
+                                    // Example: first vector (x 3, y 5) and second (x 1, y -2) give
+                                    // ship_dx = 5 - (-2) = 7 and ship_dy = 3 - 1 = 2.
+                                    game.ship_dx = temporaryDX - vectorY;
+                                    game.ship_dy = temporaryDY - vectorX;
+                                    game.ship.x = tempShotX;
+                                    game.ship.y = tempShotY;
+                                    game.ship.gun_dx = vectorY;
+                                    game.ship.gun_dy = vectorX;
+                                    myR++;
+                                    break;
+                                    //EndR 28;
+                            }
+                        }
+                        else if (myR == 1) myR = 0;
+                        //EndR 25;
+
+                        break;
+                    //EndR 21;
+                }
+                // Opcodes 0 to 10 take two words and the rest take one, so a position pair at
+                // index 1 moves the next read to index 3. Words up to iterator + 1 are read while
+                // iterator stays below 513, so vectorram2 must hold at least 514 words.
+                if (temp <= 10) iterator += 1;
+                if (temp != 14) iterator += 1;
+                //EndR 7;
+            }
+            return;
+        }
+    }
+}
+//EndR 0

@@ -187,11 +187,11 @@ namespace ElleVan
                 }
 
                 //Relation 71
-                //Declare ushort temporary Buffer equal to buffer + 1 in case buffer is 255
-                ushort temporaryBuffer = (ushort)(buffer + 1);
+                //Declare byte temporary Buffer equal to buffer + 1, so 255 wraps to 0 as the frame number does
+                byte temporaryBuffer = (byte)(buffer + 1);
                 // buffer moves to the expected frame number before the check. On a mismatch it is
                 // reset to the received number, so a skip is reported once, not on every later
-                // frame. The ushort cast wraps 65535 + 1 to 0.
+                // frame. The byte cast wraps 255 + 1 to 0.
                 buffer = (char)temporaryBuffer;
                 //EndR 71;
 

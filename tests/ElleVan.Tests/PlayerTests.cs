@@ -98,7 +98,7 @@ namespace ElleVan
             {
                 Form1 form = FakeServer.Form(server.Connection);
                 Thread thread = server.Play(form, new Bitmap(640, 480));
-                //a wait too large for the server's 16-bit count
+                //a wait too large for the 16-bit count that Connection converts it to
                 server.SendText("busy 99999\r\n");
                 Assert.True(thread.Join(2000));
 

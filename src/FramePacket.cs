@@ -48,8 +48,8 @@ namespace ElleVan
             for (int i = 0; i < 1024 / 2 + 1; i++)
             {
                 newPacket.vectorram2[i] = (ushort)(array[2 * i] + (char)((array[2 * i + 1]) * 256)) ;
-                // Only the first 513 bytes of vectorram are copied here.
-                newPacket.vectorram[i] = array[i];
+                newPacket.vectorram[2 * i] = array[2 * i];
+                newPacket.vectorram[2 * i + 1] = array[2 * i + 1];
             }
 
             // Bytes 1024 and 1025 trail the vector RAM.

@@ -250,9 +250,11 @@ namespace ElleVan
             a = (y1 - y0) / (x1 - x0);
             b = (y3 - y2) / (x3 - x2);
 
-            // Caps only large positive slopes; negative infinity is left as is.
+            // Caps large slopes of either sign, so a vertical line stays finite.
             if (a > 10000000000) a = 10000000000;
             if (b > 10000000000) b = 10000000000;
+            if (a < -10000000000) a = -10000000000;
+            if (b < -10000000000) b = -10000000000;
 
             float d,e;
             d = y0 - a * x0;

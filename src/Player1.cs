@@ -202,9 +202,10 @@ namespace ElleVan
                     // A mismatch in either the frame number or the echoed ping is logged.
                     if (doText)
                     {
-                        // The figures are the ping lag and the frame gap; expecting 5 and
-                        // receiving 7 prints a gap of 2.
-                        myF.actText(Convert.ToByte(frame.frameno).ToString(), (keys.ping - frame.ping).ToString(), (frame.frameno - buffer).ToString());
+                        // The figures are the ping lag and the frame gap, both counted in bytes as
+                        // the numbers wrap; expecting 5 and receiving 7, or 255 and receiving 1,
+                        // prints a gap of 2.
+                        myF.actText(Convert.ToByte(frame.frameno).ToString(), ((byte)(keys.ping - frame.ping)).ToString(), ((byte)(frame.frameno - buffer)).ToString());
 
                     }
 
@@ -382,11 +383,11 @@ namespace ElleVan
                                             if (doGraphics)
                                             {
                                                 vm.DrawCircle(myG, Color.Yellow, closeCall[ininITlOOPiTER].x, closeCall[ininITlOOPiTER].y, 40, 40);
-                                                if (closeCall[ininITlOOPiTER].distance < 1225 && closeCall[ininITlOOPiTER].distance > 0)
-                                                {
-                                                    if (doKeys) keys.hyperspace(true);
-                                                }
                                             }
+                                        }
+                                        if (closeCall[ininITlOOPiTER].distance < 1225 && closeCall[ininITlOOPiTER].distance > 0)
+                                        {
+                                            if (doKeys) keys.hyperspace(true);
                                         }
                                     }
                                 }

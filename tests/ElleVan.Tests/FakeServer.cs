@@ -21,7 +21,8 @@ namespace ElleVan
         public Connection Connection;
         private Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
         private EndPoint client;
-        private byte lastPing;
+        //the ping the next frame echoes: the last one received
+        public byte LastPing;
 
         public FakeServer()
         {
@@ -37,7 +38,7 @@ namespace ElleVan
             int received = socket.ReceiveFrom(buffer, ref from);
             client = from;
             Array.Resize(ref buffer, received);
-            if (received == 8) lastPing = buffer[7];
+            if (received == 8) LastPing = buffer[7];
             return buffer;
         }
 
@@ -65,7 +66,7 @@ namespace ElleVan
             ushort[] memory = new[] { (ushort)0xe001 }.Concat(pieces.SelectMany(p => p)).Concat(new[] { (ushort)0xb000 }).ToArray();
             Buffer.BlockCopy(memory, 0, frame, 0, memory.Length * 2);
             frame[1024] = (byte)frameNo;
-            frame[1025] = lastPing;
+            frame[1025] = LastPing;
             socket.SendTo(frame, client);
         }
 

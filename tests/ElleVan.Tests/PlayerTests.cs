@@ -59,12 +59,17 @@ namespace ElleVan
             {
                 Form1 form = FakeServer.Form(server.Connection);
                 Thread thread = server.Play(form, new Bitmap(640, 480));
-                foreach (int frameNo in new[] { 1, 2, 4, 255, 0 }) server.KeysFor(frameNo);
+                foreach (int frameNo in new[] { 1, 2, 4, 255, 0, 254 }) server.KeysFor(frameNo);
+                //a frame past the wrap that echoes a ping from before the ping wrapped
+                server.LastPing = 255;
+                server.KeysFor(1);
 
                 var log = FakeServer.Log(form);
                 Assert.Contains(log, line => line.StartsWith("Frame 4: ping lag ") && line.EndsWith(", frame gap 1"));
                 Assert.All(log.Where(line => line.StartsWith("Frame 0:")), line => Assert.EndsWith("frame gap 0", line));
-                Assert.Equal("Frame: 0", form.Controls["frameLabel"].Text);
+                Assert.Contains(log, line => line.StartsWith("Frame 1: ") && line.EndsWith(", frame gap 2"));
+                Assert.DoesNotContain(log, line => line.Contains("ping lag -"));
+                Assert.Equal("Frame: 1", form.Controls["frameLabel"].Text);
                 server.SendText("game over\r\n");
                 Assert.True(thread.Join(2000));
             }
@@ -145,6 +150,30 @@ namespace ElleVan
                 //the target circle round the closest target
                 Assert.Contains(Enumerable.Range(0, 60 * 60).Select(i => screen.GetPixel(290 + i % 60, 215 + i / 60).ToArgb()), argb => argb == Color.Orange.ToArgb());
             }
+        }
+
+        [Fact]
+        public void JumpsAwayFromAnEnemyShotWithTheTargetBoxOff()
+        {
+            using (FakeServer server = new FakeServer())
+            {
+                Form1 form = FakeServer.Form(server.Connection);
+                Thread thread = server.Play(form, new Bitmap(640, 480));
+                ushort[] saucer = FakeServer.Labs(560, 500, 15).Concat(new[] { (ushort)0xc929 }).ToArray();
+
+                //a new shot by the saucer, then the same shot one step nearer: 32 from the ship 10 frames ahead
+                server.KeysFor(1, FakeServer.Ship(500, 500), FakeServer.Rock(200, 800, 0), saucer, Shot(543, 500));
+                int keys = server.KeysFor(2, FakeServer.Ship(500, 500), FakeServer.Rock(202, 800, 0), saucer, Shot(542, 500));
+                Assert.Equal(Hyperspace, keys & Hyperspace);
+
+                server.SendText("game over\r\n");
+                Assert.True(thread.Join(2000));
+            }
+        }
+
+        private static ushort[] Shot(int x, int y)
+        {
+            return FakeServer.Labs(x, y, 0).Concat(FakeServer.Vctr(0, 0, 0, 15)).ToArray();
         }
     }
 }

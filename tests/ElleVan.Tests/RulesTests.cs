@@ -57,6 +57,15 @@ namespace ElleVan
         }
 
         [Fact]
+        public void IntersectLinesMeetsAVerticalLineDrawnDownward()
+        {
+            float xi = 0, yi = 0;
+            Assert.True(Mathematicus.intersectLines(0, 10, 0, 0, 0, 5, 10, 5, ref xi, ref yi));
+            Assert.Equal(0, xi, 3);
+            Assert.Equal(5, yi, 3);
+        }
+
+        [Fact]
         public void KeyBitsAndPacketLayout()
         {
             KeysPacket keys = new KeysPacket();
@@ -74,6 +83,10 @@ namespace ElleVan
             Assert.Equal(0x40 | 8 | 4 | 1, keys.keys);
             keys.clear();
             Assert.Equal(0x40, keys.keys);
+
+            //a frame keeps every byte of its vector memory
+            byte[] frame = Enumerable.Range(0, 1026).Select(i => (byte)(i * 7)).ToArray();
+            Assert.Equal(frame, FramePacket.FromByteArray(frame).vectorram);
         }
 
         [Fact]

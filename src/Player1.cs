@@ -3,9 +3,7 @@ using System.Linq;
 using System.Drawing;
 using System.Threading;
 
-//Relation 0
 //public class Player1 is the player that plays the game
-//EndR 0
 namespace ElleVan
 {
     /// <summary>
@@ -14,27 +12,18 @@ namespace ElleVan
     /// </summary>
     public class Player1
     {
-        //Relation 1
         //private Connection connection is the connection with the network
-        //EndR 1
         private Connection connection;
 
-        //Relation 2
         //private string name is the player's name
         private string name;
-        //EndR 2
 
-        //Relation 3
         //private Graphics myG is object to draw the vector to and from
         private Graphics myG;
-        //EndR 3
 
-        //Relation 4
         //private VectorMachine vm is the object to read the vectorarray
-        //EndR 4
         private VectorMachine vm;
 
-        //Relation 5
         //private GameStatus game is the GameStatus object to be used on the screen
         private GameStatus game;
         private bool doGraphics;
@@ -43,7 +32,6 @@ namespace ElleVan
         private Form1 myF;
         private bool doKeys;
         private bool doTarget;
-        //EndR 5
 
         public Player1()
         {
@@ -99,103 +87,69 @@ namespace ElleVan
             myF.addText("Player created!");
         }
 
-        //Relation 0
         //void Run() is the running point of the Player1 class
         internal void Run()
         {
 
-            //Relation 1
             //Declare FramePacket frame
             FramePacket frame = new FramePacket();
-            //EndR 1;
 
-            //Relation 2
             //Declare KeysPacket keys
             KeysPacket keys = new KeysPacket();
-            //EndR 2;
 
-            //Relation 3
             //GameStatus to be defined
             game = new GameStatus();
-            //EndR 3;
 
-            //Relation 4
             //Declare FlyingObject[] hot, closeCall
             FlyingObject[] hot, closeCall;
-            //EndR 4;
 
-            //Relation 5
             //Declare char buffer
             char buffer = '\0';
-            //EndR 5;
 
-            //Relation 6
             //Declare int th
-            //EndR 6;
             int th = 0;
 
-            //Relation 7
             //Clear keys
             keys.clear();
-            //EndR 7;
 
-            //Relation 8
             //Forever loop
             while (true)
             {
 
-                //Relation 9
                 //Thread.Sleep(1)
                 Thread.Sleep(1);
-                //EndR 9;
 
-                //Relation 27
                 //Increment iterator;
                 th++;
-                //EndR 27;
 
-                //relation 10
                 //Increment ping
                 keys.ping++;
-                //EndR 10;
-
-                //Relation 11
 
                 //if ping is 255, then clear ping
                 if (keys.ping > 255)
                     keys.ping = (char)0;
-                //EndR 11;
 
-                //Relation 12
                 //Send data to the other string
                 connection.SendPacket(keys, name);
-                //EndR 12;
 
-                //Relation 13
                 //Receive the data from the other string
                 frame = connection.ReceivePacket();
-                //EndR 13;
 
-                //Relation 12
                 //If the frame is null, then continue the loop
                 if (frame == null) continue;
-                //EndR 12;
 
                 if (doText)
                 {
                     myF.actText(Convert.ToByte(frame.frameno).ToString());
                 }
 
-                //Relation 71
                 //Declare byte temporary Buffer equal to buffer + 1, so 255 wraps to 0 as the frame number does
                 byte temporaryBuffer = (byte)(buffer + 1);
                 // buffer moves to the expected frame number before the check. On a mismatch it is
                 // reset to the received number, so a skip is reported once, not on every later
                 // frame. The byte cast wraps 255 + 1 to 0.
                 buffer = (char)temporaryBuffer;
-                //EndR 71;
 
-                //Relation 22
                 //if frame number is not buffer + 1 or ping is not the same as the one sent, then declare problem see FSR.2.1.4 point 2.5
                 if (frame.frameno != temporaryBuffer || frame.ping != keys.ping)
                 {
@@ -209,12 +163,8 @@ namespace ElleVan
 
                     }
 
-                    //EndR 22;
-
-                    //Relation 16
                     //buffer is frame number
                     buffer = frame.frameno;
-                    //Endr 16
                 }
                 if (myF != null)
                 {
@@ -223,18 +173,13 @@ namespace ElleVan
                     myF.actBooleans(ref doGraphics, ref doVectors, ref doText, ref doKeys, ref doTarget);
                 }
 
-                //Relation 17
                 //if frame is not 0, then do inner
                 if (frame != null)
                 {
 
-                    //endR 17
-
                     //declaration of variable internalLoopIterator
                     int initInLoopIter, ininITlOOPiTER;
-                    //end of declaration
 
-                    //Relation 18
                     //if the frame shows the game is over, then stop, also print all exceptions.
                     if (frame.GameOver)
                     {
@@ -262,14 +207,10 @@ namespace ElleVan
                         // exception in the inner chain is printed first.
                         return;
                     }
-                    //end OR 18
 
-                    //Relation 19
                     //Clean keys
                     keys.clear();
-                    //end OR 19
 
-                    //Relation 20
                     //if graphics is activated, then draw lines from vectorram, else dont draw them
                     if (doGraphics)
                     {
@@ -283,26 +224,19 @@ namespace ElleVan
                         // The raw vector memory is drawn before it is interpreted.
                         vm.drawArray(myG, frame.vectorram2);
                     }
-                    //end OR 20
 
-                    //Relation 21
                     //InterpretScreen
                     InterpretScreen(frame, game);
-                    //end OR 21
 
-                    //Relation 28
                     //Declare closestTargetDistance,
                     int closestTargetDistance = Int32.MaxValue,
                     //Declare closestTargetDX and closestTargetDy
                         closestTargetDX = 0,
                         closestTargetDY = 0;
-                    //EndR 28;
 
-                    //Relation 29
                     //declaration of the turning score
                     double carnegieMoveScore;
 
-                    //end of declaration
                     if (game.ship_present)
                     {
                         // Without a visible ship or any target, no key is set, and the cleared
@@ -325,13 +259,11 @@ namespace ElleVan
 
                             }
 
-                            //Relation 88
                             //sorting the hot and closeCall arrays
                             FlyingObject.defcon = 1;
                             Array.Sort(hot);
                             FlyingObject.defcon = 0;
                             Array.Sort(closeCall);
-                            //EndR 88
 
                             if (hot[0] != null)
                             {
@@ -339,13 +271,9 @@ namespace ElleVan
                                 // measures range to.
                                 closestTargetDY = hot[0].ndy;
                                 closestTargetDX = hot[0].ndx;
-                                //Relation 30
                                 //set smallest distance to the distance of the first target
                                 closestTargetDistance = hot[0].distance;
-                                //EndR 30;
 
-
-                                //Relation 24
                                 //If target-drawings are enabled, draw the target
 
                                 if (doTarget)
@@ -356,7 +284,6 @@ namespace ElleVan
                                     }
 
                                 }
-                                //EndR 24;
 
                                 for (ininITlOOPiTER = 0; ininITlOOPiTER < game.nFlyingObjects; ininITlOOPiTER++)
                                 {
@@ -392,12 +319,9 @@ namespace ElleVan
                                     }
                                 }
 
-                                //Relation 122
                                 //cross product of the ship's direction and the direction to the closest target
                                 carnegieMoveScore = game.ship_dx * closestTargetDY - game.ship_dy * closestTargetDX;
-                                //EndR 122;
 
-                                //Relation 128
                                 //if carnegieMoveScore is postive, then turn left, else turn right
                                 if (carnegieMoveScore > 0)
                                 {
@@ -412,13 +336,10 @@ namespace ElleVan
                                     // turns right.
                                     if (doKeys) keys.right(true);
                                 }
-                                //EndR 128
 
-                                //Relation 33
                                 //if the player's iterator is on a multiple of 2
                                 if (th % 2 == 0)
                                 {
-                                    //Relation 31
                                     //If the target is within range or is the saucer, then fire.
                                     if (closestTargetDistance < 160000 || hot[0].ObjType == "UFO")
                                     {
@@ -435,53 +356,39 @@ namespace ElleVan
                 }
             }
         }
-        //EndR 8;
 
         //void InterpretScreen(FramePacket packet, GameStatus game)
         //that takes data received in a packet of information and updates the GameStatus game according to the information
         private void InterpretScreen(FramePacket packet, GameStatus game)
         {
-            //Relation 1
             //declare ushort array vector with the reference of the vectorram inside the packet
             ushort[] vector = packet.vectorram2;
 
-            //Relation 3
             //variable declaration
             int temporaryDX = 0, temporaryDY = 0;
-            //EndR 3;
 
-            //Relation 4
             //variable declaration
             int tempShotSize = 0, tempShotX = 0, enemyAngle = 0,
             tempShotY = 0, vectorX = 0, vectorY = 0,
             mt = 0, ms = 0, mv = 0, mu = 0, myR = 0;
-            //EndR 4;
 
-            //Relation 6
             //game clear for good started
             game.clear();
             // Unless byte 1 of the raw vector memory holds one of these two values, nothing is
             // parsed and game stays as clear() left it.
             if (packet.vectorram[1] != 0xe0 && packet.vectorram[1] != 0xe2) return;
             int iterator = 1;
-            //EndR 6;
 
-            //Relation 7
             //Main screenloop
             while (iterator < 513)
             {
 
-                //Relation 8
                 //Variable declaration
                 int temp = vector[iterator] >> 12;
-                //EndR 8;
 
-                //Relation 9
                 //Main game screen switch
                 switch (temp)
                 {
-                    //EndR 9;
-                    //Relation 10
                     case 10:
                         // A position pair: y comes from the low 10 bits of the first word, x from
                         // the low 10 bits of the second, and size from its top four bits. These
@@ -490,8 +397,6 @@ namespace ElleVan
                         tempShotX = vector[iterator + 1] & 0x3ff;
                         tempShotSize = vector[iterator + 1] >> 12;
                         break;
-                    //EndR 10
-                    //Relation 11
                     case 11:
                         // Opcode 11 ends parsing: after the motion step it returns, so no later
                         // word is read. Asteroids are paired with the previous frame by index, and
@@ -666,8 +571,6 @@ namespace ElleVan
                         }
                         // Everything after this opcode in the vector memory is ignored.
                         return;
-                    //EndR 11;
-                    //Relation 12
                     case 12:
                         // The low 12 bits pick what is drawn at the last position. The first four
                         // values give asteroid types 1 to 4, the fifth marks the saucer, and any
@@ -675,27 +578,18 @@ namespace ElleVan
                         int command = vector[iterator] & 0xfff;
                         switch (command)
                         {
-                            //Relation 13
                             case 2291:
                                 game.asteroids[game.nasteroids++].set(tempShotX, tempShotY, 1, tempShotSize);
                                 break;
-                            //Endr 13
-                            //Relation 14
                             case 2303:
                                 game.asteroids[game.nasteroids++].set(tempShotX, tempShotY, 2, tempShotSize);
                                 break;
-                            //EndR 14
-                            //Relation 15
                             case 2317:
                                 game.asteroids[game.nasteroids++].set(tempShotX, tempShotY, 3, tempShotSize);
                                 break;
-                            //EndR 15
-                            //Relation 16
                             case 2330:
                                 game.asteroids[game.nasteroids++].set(tempShotX, tempShotY, 4, tempShotSize);
                                 break;
-                            //EndR 16
-                            //Relation 17
                             case 2345:
                                 game.saucer_present = true;
                                 game.saucer_x = tempShotX;
@@ -703,26 +597,17 @@ namespace ElleVan
                                 game.saucer_size = tempShotSize;
                                 game.saucer.set(tempShotX, tempShotY, tempShotSize);
                                 break;
-                                //EndR 17;
                         }
                         break;
-                    //Relation 18
                     case 13:
                         // Opcodes 13 and 14 end parsing without reaching case 11, so this frame
                         // adds no targets or flying objects.
                         return;
-                    //EndR 18
-                    //Relation 19
                     case 14:
                         return;
-                    //EndR 19
-                    //Relation 20
                     case 15:
                         break;
-                    //EndR 20
-                    //Relation 21
                     default:
-                        //Relation 22
                         //Read the signed x and y of the vector
                         vectorX = vector[iterator] & 0x3ff;
                         // Bit 0x400 is a sign over a 10-bit magnitude, so low bits 0x405 read as
@@ -731,14 +616,10 @@ namespace ElleVan
 
                         vectorY = vector[iterator + 1] & 0x3ff;
                         if ((vector[iterator + 1] & 0x400) != 0) vectorY = -vectorY;
-                        //EndR 22;
 
-                        //Relation 23
                         //read the upper bits of the second word
                         enemyAngle = vector[iterator + 1] >> 12;
-                        //EndR 23;
 
-                        //Relation 24
                         //if the vector has no length and full intensity, then it is a shot
                         if (vectorY == 0 && vectorX == 0 && enemyAngle == 15)
                         {
@@ -746,9 +627,7 @@ namespace ElleVan
                             // as a shot at the current position.
                             game.shots[game.nshots++].set(tempShotX, tempShotY);
                         }
-                        //EndR 24;
 
-                        //Relation 25
                         //If the vector belongs to the ship, then read the ship's direction
                         if (temp == 6 && enemyAngle == 12 && vectorY != 0 && vectorX != 0)
                         {
@@ -760,14 +639,11 @@ namespace ElleVan
                             switch (myR)
                             {
 
-                                //Relation 27
                                 case 0:
                                     temporaryDX = vectorY;
                                     temporaryDY = vectorX;
                                     myR++;
                                     break;
-                                //EndR 27;
-                                //Relation 28
                                 case 1:
                                     game.ship_present = true;
                                     game.ship_x = tempShotX;
@@ -783,24 +659,19 @@ namespace ElleVan
                                     game.ship.gun_dy = vectorX;
                                     myR++;
                                     break;
-                                    //EndR 28;
                             }
                         }
                         else if (myR == 1) myR = 0;
-                        //EndR 25;
 
                         break;
-                    //EndR 21;
                 }
                 // Opcodes 0 to 10 take two words and the rest take one, so a position pair at
                 // index 1 moves the next read to index 3. Words up to iterator + 1 are read while
                 // iterator stays below 513, so vectorram2 must hold at least 514 words.
                 if (temp <= 10) iterator += 1;
                 if (temp != 14) iterator += 1;
-                //EndR 7;
             }
             return;
         }
     }
 }
-//EndR 0

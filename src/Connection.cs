@@ -74,15 +74,13 @@ namespace ElleVan
             EndPoint serverEndPoint = new IPEndPoint(serverIp, serverPort);
             // The buffer is sized to what is queued now, so a whole datagram fits.
             byte[] frameBuffer = new byte[mySocket.Available];
-            Exception e;
 
             try
             {
                 received = mySocket.ReceiveFrom(frameBuffer, ref serverEndPoint);
             }
-            catch (Exception ex)
+            catch (Exception e)
             {
-                e = ex;
                 return new FramePacket(e);
             }
 
@@ -106,9 +104,8 @@ namespace ElleVan
                         // packet with GameOver set.
                         frames = Convert.ToInt16(match.Groups["frames"].ToString());
                     }
-                    catch (Exception ex)
+                    catch (Exception e)
                     {
-                        e = ex;
                         return new FramePacket(e);
                     }
                     // A busy wait of zero is turned into a 100 ms pause.

@@ -47,7 +47,7 @@ namespace ElleVan
             // pass at least 1026 bytes.
             for (int i = 0; i < 1024 / 2 + 1; i++)
             {
-                newPacket.vectorram2[i] = (ushort)(array[2 * i] + (char)((array[2 * i + 1]) * 256)) ;
+                newPacket.vectorram2[i] = (ushort)(array[2 * i] + array[2 * i + 1] * 256);
                 newPacket.vectorram[2 * i] = array[2 * i];
                 newPacket.vectorram[2 * i + 1] = array[2 * i + 1];
             }

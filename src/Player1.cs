@@ -103,11 +103,11 @@ namespace ElleVan
             //Declare FlyingObject[] hot, closeCall
             FlyingObject[] hot, closeCall;
 
-            //Declare char buffer
-            char buffer = '\0';
+            //Declare char lastFrame
+            char lastFrame = '\0';
 
-            //Declare int th
-            int th = 0;
+            //Declare int iteration
+            int iteration = 0;
 
             //Clear keys
             keys.clear();
@@ -120,7 +120,7 @@ namespace ElleVan
                 Thread.Sleep(1);
 
                 //Increment iterator;
-                th++;
+                iteration++;
 
                 //Increment ping
                 keys.ping++;
@@ -143,15 +143,15 @@ namespace ElleVan
                     myF.actText(Convert.ToByte(frame.frameno).ToString());
                 }
 
-                //Declare byte temporary Buffer equal to buffer + 1, so 255 wraps to 0 as the frame number does
-                byte temporaryBuffer = (byte)(buffer + 1);
-                // buffer moves to the expected frame number before the check. On a mismatch it is
+                //Declare byte expectedFrame equal to lastFrame + 1, so 255 wraps to 0 as the frame number does
+                byte expectedFrame = (byte)(lastFrame + 1);
+                // lastFrame moves to the expected frame number before the check. On a mismatch it is
                 // reset to the received number, so a skip is reported once, not on every later
                 // frame. The byte cast wraps 255 + 1 to 0.
-                buffer = (char)temporaryBuffer;
+                lastFrame = (char)expectedFrame;
 
-                //if frame number is not buffer + 1 or ping is not the same as the one sent, then declare problem see FSR.2.1.4 point 2.5
-                if (frame.frameno != temporaryBuffer || frame.ping != keys.ping)
+                //if frame number is not lastFrame + 1 or ping is not the same as the one sent, then declare problem
+                if (frame.frameno != expectedFrame || frame.ping != keys.ping)
                 {
                     // A mismatch in either the frame number or the echoed ping is logged.
                     if (doText)
@@ -159,12 +159,12 @@ namespace ElleVan
                         // The figures are the ping lag and the frame gap, both counted in bytes as
                         // the numbers wrap; expecting 5 and receiving 7, or 255 and receiving 1,
                         // prints a gap of 2.
-                        myF.actText(Convert.ToByte(frame.frameno).ToString(), ((byte)(keys.ping - frame.ping)).ToString(), ((byte)(frame.frameno - buffer)).ToString());
+                        myF.actText(Convert.ToByte(frame.frameno).ToString(), ((byte)(keys.ping - frame.ping)).ToString(), ((byte)(frame.frameno - lastFrame)).ToString());
 
                     }
 
-                    //buffer is frame number
-                    buffer = frame.frameno;
+                    //lastFrame is frame number
+                    lastFrame = frame.frameno;
                 }
                 if (myF != null)
                 {
@@ -177,8 +177,8 @@ namespace ElleVan
                 if (frame != null)
                 {
 
-                    //declaration of variable internalLoopIterator
-                    int initInLoopIter, ininITlOOPiTER;
+                    //declaration of the loop iterators
+                    int i, j;
 
                     //if the frame shows the game is over, then stop, also print all exceptions.
                     if (frame.GameOver)
@@ -235,7 +235,7 @@ namespace ElleVan
                         closestTargetDY = 0;
 
                     //declaration of the turning score
-                    double carnegieMoveScore;
+                    double turnScore;
 
                     if (game.ship_present)
                     {
@@ -246,16 +246,16 @@ namespace ElleVan
                             // Copying into arrays sized to the counts keeps slots past the counts
                             // out of the sort and leaves the order in game untouched.
                             hot = new FlyingObject[game.nTargets];
-                            for (initInLoopIter = 0; initInLoopIter < game.nTargets; initInLoopIter++)
+                            for (i = 0; i < game.nTargets; i++)
                             {
-                                hot[initInLoopIter] = game.targets[initInLoopIter];
+                                hot[i] = game.targets[i];
 
                             }
 
                             closeCall = new FlyingObject[game.nFlyingObjects];
-                            for (initInLoopIter = 0; initInLoopIter < game.nFlyingObjects; initInLoopIter++)
+                            for (i = 0; i < game.nFlyingObjects; i++)
                             {
-                                closeCall[initInLoopIter] = game.flyingObjects[initInLoopIter];
+                                closeCall[i] = game.flyingObjects[i];
 
                             }
 
@@ -285,34 +285,34 @@ namespace ElleVan
 
                                 }
 
-                                for (ininITlOOPiTER = 0; ininITlOOPiTER < game.nFlyingObjects; ininITlOOPiTER++)
+                                for (j = 0; j < game.nFlyingObjects; j++)
                                 {
                                     // Objects under 6400 are circled, and those under 900 trigger
                                     // hyperspace. A distance of 0 never triggers a jump.
-                                    if (closeCall[ininITlOOPiTER].distance < 6400)
+                                    if (closeCall[j].distance < 6400)
                                     {
                                         if (doTarget)
                                         {
                                             if (doGraphics)
                                             {
-                                                vm.DrawCircle(myG, Color.Yellow, closeCall[ininITlOOPiTER].x, closeCall[ininITlOOPiTER].y, 40, 40);
+                                                vm.DrawCircle(myG, Color.Yellow, closeCall[j].x, closeCall[j].y, 40, 40);
                                             }
                                         }
-                                        if (closeCall[ininITlOOPiTER].distance < 900 && closeCall[ininITlOOPiTER].distance > 0)
+                                        if (closeCall[j].distance < 900 && closeCall[j].distance > 0)
                                         {
                                             if (doKeys) keys.hyperspace(true);
                                         }
                                     }
-                                    if (closeCall[ininITlOOPiTER].ObjType == "SHOT")
+                                    if (closeCall[j].ObjType == "SHOT")
                                     {
                                         if (doTarget)
                                         {
                                             if (doGraphics)
                                             {
-                                                vm.DrawCircle(myG, Color.Yellow, closeCall[ininITlOOPiTER].x, closeCall[ininITlOOPiTER].y, 40, 40);
+                                                vm.DrawCircle(myG, Color.Yellow, closeCall[j].x, closeCall[j].y, 40, 40);
                                             }
                                         }
-                                        if (closeCall[ininITlOOPiTER].distance < 1225 && closeCall[ininITlOOPiTER].distance > 0)
+                                        if (closeCall[j].distance < 1225 && closeCall[j].distance > 0)
                                         {
                                             if (doKeys) keys.hyperspace(true);
                                         }
@@ -320,10 +320,10 @@ namespace ElleVan
                                 }
 
                                 //cross product of the ship's direction and the direction to the closest target
-                                carnegieMoveScore = game.ship_dx * closestTargetDY - game.ship_dy * closestTargetDX;
+                                turnScore = game.ship_dx * closestTargetDY - game.ship_dy * closestTargetDX;
 
-                                //if carnegieMoveScore is postive, then turn left, else turn right
-                                if (carnegieMoveScore > 0)
+                                //if turnScore is postive, then turn left, else turn right
+                                if (turnScore > 0)
                                 {
                                     // The sign of the cross product picks the turn. Heading (1, 0)
                                     // and target direction (0, 1) give 1·1 − 0·0 = 1, so the ship
@@ -338,7 +338,7 @@ namespace ElleVan
                                 }
 
                                 //if the player's iterator is on a multiple of 2
-                                if (th % 2 == 0)
+                                if (iteration % 2 == 0)
                                 {
                                     //If the target is within range or is the saucer, then fire.
                                     if (closestTargetDistance < 160000 || hot[0].ObjType == "UFO")
@@ -368,9 +368,9 @@ namespace ElleVan
             int temporaryDX = 0, temporaryDY = 0;
 
             //variable declaration
-            int tempShotSize = 0, tempShotX = 0, enemyAngle = 0,
-            tempShotY = 0, vectorX = 0, vectorY = 0,
-            mt = 0, ms = 0, mv = 0, mu = 0, myR = 0;
+            int beamScale = 0, beamX = 0, brightness = 0,
+            beamY = 0, vectorX = 0, vectorY = 0,
+            minY = 0, maxY = 0, minX = 0, maxX = 0, shipVectors = 0;
 
             //game clear for good started
             game.clear();
@@ -384,101 +384,101 @@ namespace ElleVan
             {
 
                 //Variable declaration
-                int temp = vector[iterator] >> 12;
+                int opcode = vector[iterator] >> 12;
 
                 //Main game screen switch
-                switch (temp)
+                switch (opcode)
                 {
                     case 10:
                         // A position pair: y comes from the low 10 bits of the first word, x from
                         // the low 10 bits of the second, and size from its top four bits. These
                         // stay in force for every following draw word until the next pair.
-                        tempShotY = vector[iterator] & 0x3ff;
-                        tempShotX = vector[iterator + 1] & 0x3ff;
-                        tempShotSize = vector[iterator + 1] >> 12;
+                        beamY = vector[iterator] & 0x3ff;
+                        beamX = vector[iterator + 1] & 0x3ff;
+                        beamScale = vector[iterator + 1] >> 12;
                         break;
                     case 11:
                         // Opcode 11 ends parsing: after the motion step it returns, so no later
                         // word is read. Asteroids are paired with the previous frame by index, and
                         // only when the count is unchanged and type and sf both match. Otherwise
                         // they get no velocity and cannot become targets this frame.
-                        var tempS = 0;
+                        var i = 0;
                         if (game.nasteroids > 0)
                         {
                             if (game.nasteroids == game.nasteroids_old)
                             {
-                                for (; tempS < game.nasteroids; tempS++)
+                                for (; i < game.nasteroids; i++)
                                 {
-                                    if (game.asteroids[tempS].type == game.asteroids_old[tempS].type && game.asteroids[tempS].sf == game.asteroids_old[tempS].sf)
+                                    if (game.asteroids[i].type == game.asteroids_old[i].type && game.asteroids[i].sf == game.asteroids_old[i].sf)
                                     {
-                                        if (Mathematicus.vectorGen(game.asteroids[tempS], game.asteroids_old[tempS], game.ship_x, game.ship_y, true))
+                                        if (Mathematicus.vectorGen(game.asteroids[i], game.asteroids_old[i], game.ship_x, game.ship_y, true))
                                         {
                                             // Only asteroids for which vectorGen returns true
                                             // become targets.
-                                            game.targets[game.nTargets++] = game.asteroids[tempS];
+                                            game.targets[game.nTargets++] = game.asteroids[i];
                                         }
                                         if (doGraphics && doVectors)
                                         {
-                                            vm.drawDirectionVector(myG, Color.AliceBlue, game.asteroids[tempS].x, game.asteroids[tempS].y,
-                                                game.asteroids[tempS].dx * 10, game.asteroids[tempS].dy * 10);
+                                            vm.drawDirectionVector(myG, Color.AliceBlue, game.asteroids[i].x, game.asteroids[i].y,
+                                                game.asteroids[i].dx * 10, game.asteroids[i].dy * 10);
                                         }
                                     }
                                     // Every asteroid counts as a danger, whether or not it was
                                     // matched.
-                                    game.flyingObjects[game.nFlyingObjects++] = game.asteroids[tempS];
+                                    game.flyingObjects[game.nFlyingObjects++] = game.asteroids[i];
 
                                 }
                             }
                         }
                         if (game.nshots > 0)
                         {
-                            for (int tempJ = 0; tempJ < game.nshots; tempJ++)
+                            for (int j = 0; j < game.nshots; j++)
                             {
-                                bool tempBool = false;
-                                game.shots[tempJ].from_enemy = false;
-                                for (int tempK = 0; tempK < game.nshots_old; tempK++)
+                                bool matched = false;
+                                game.shots[j].from_enemy = false;
+                                for (int k = 0; k < game.nshots_old; k++)
                                 {
-                                    if (game.shots_old[tempK] != null)
+                                    if (game.shots_old[k] != null)
                                     {
-                                        if (game.shots[tempJ].x > game.shots_old[tempK].x)
+                                        if (game.shots[j].x > game.shots_old[k].x)
                                         {
-                                            mu = game.shots[tempJ].x;
-                                            mv = game.shots_old[tempK].x;
+                                            maxX = game.shots[j].x;
+                                            minX = game.shots_old[k].x;
                                         }
                                         else
                                         {
-                                            mu = game.shots_old[tempK].x;
-                                            mv = game.shots[tempJ].x;
+                                            maxX = game.shots_old[k].x;
+                                            minX = game.shots[j].x;
                                         }
-                                        if (game.shots[tempJ].y > game.shots_old[tempK].y)
+                                        if (game.shots[j].y > game.shots_old[k].y)
                                         {
-                                            ms = game.shots[tempJ].y;
-                                            mt = game.shots_old[tempK].y;
+                                            maxY = game.shots[j].y;
+                                            minY = game.shots_old[k].y;
                                         }
                                         else
                                         {
-                                            ms = game.shots_old[tempK].y;
-                                            mt = game.shots[tempJ].y;
+                                            maxY = game.shots_old[k].y;
+                                            minY = game.shots[j].y;
                                         }
                                         // A shot is the same as an old one when both axes differ
                                         // by at most 10. For example, new (100, 50) and old (94,
                                         // 58) match, since 6 and 8 are within 10.
-                                        if (mu - mv <= 10 && ms - mt <= 10)
+                                        if (maxX - minX <= 10 && maxY - minY <= 10)
                                         {
-                                            Mathematicus.vectorGen(game.shots[tempJ], game.shots_old[tempK], game.ship_x, game.ship_y, false);
-                                            tempBool = true;
+                                            Mathematicus.vectorGen(game.shots[j], game.shots_old[k], game.ship_x, game.ship_y, false);
+                                            matched = true;
                                             // Nulling the matched old shot keeps it from pairing
-                                            // with a second new shot, and setting tempK to the
+                                            // with a second new shot, and setting k to the
                                             // count ends the inner loop.
-                                            game.shots_old[tempK] = null;
-                                            tempK = game.nshots_old;
+                                            game.shots_old[k] = null;
+                                            k = game.nshots_old;
                                         }
                                     }
                                 }
-                                if (tempBool)
+                                if (matched)
                                 {
-                                    if (doGraphics && doVectors) vm.drawDirectionVector(myG, Color.AliceBlue, game.shots[tempJ].x, game.shots[tempJ].y,
-                                        game.shots[tempJ].dx * 10, game.shots[tempJ].dy * 10);
+                                    if (doGraphics && doVectors) vm.drawDirectionVector(myG, Color.AliceBlue, game.shots[j].x, game.shots[j].y,
+                                        game.shots[j].dx * 10, game.shots[j].dy * 10);
                                 }
                                 else
                                 {
@@ -487,45 +487,45 @@ namespace ElleVan
                                     // on both axes; otherwise it is taken as the player's own.
                                     if (game.saucer_present)
                                     {
-                                        if (game.shots[tempJ].x > game.saucer_x)
+                                        if (game.shots[j].x > game.saucer_x)
                                         {
-                                            mu = game.shots[tempJ].x;
-                                            mv = game.saucer_x;
+                                            maxX = game.shots[j].x;
+                                            minX = game.saucer_x;
                                         }
                                         else
                                         {
-                                            mv = game.shots[tempJ].x;
-                                            mu = game.saucer_x;
+                                            minX = game.shots[j].x;
+                                            maxX = game.saucer_x;
                                         }
-                                        if (game.shots[tempJ].y > game.saucer_y)
+                                        if (game.shots[j].y > game.saucer_y)
                                         {
-                                            ms = game.shots[tempJ].y;
-                                            mt = game.saucer_y;
-                                        }
-                                        else
-                                        {
-                                            mt = game.shots[tempJ].y;
-                                            ms = game.saucer_y;
-                                        }
-                                        if (mu - mv <= 40 && ms - mt <= 40)
-                                        {
-                                            game.shots[tempJ].from_enemy = true;
+                                            maxY = game.shots[j].y;
+                                            minY = game.saucer_y;
                                         }
                                         else
                                         {
-                                            game.shots[tempJ].from_enemy = false;
+                                            minY = game.shots[j].y;
+                                            maxY = game.saucer_y;
+                                        }
+                                        if (maxX - minX <= 40 && maxY - minY <= 40)
+                                        {
+                                            game.shots[j].from_enemy = true;
+                                        }
+                                        else
+                                        {
+                                            game.shots[j].from_enemy = false;
                                         }
                                     }
                                     else
                                     {
-                                        game.shots[tempJ].from_enemy = false;
+                                        game.shots[j].from_enemy = false;
                                     }
                                 }
                                 // Only enemy shots go into flyingObjects, so the player's own
                                 // shots never trigger a hyperspace jump.
-                                if (game.shots[tempJ].from_enemy)
+                                if (game.shots[j].from_enemy)
                                 {
-                                    game.flyingObjects[game.nFlyingObjects++] = game.shots[tempJ];
+                                    game.flyingObjects[game.nFlyingObjects++] = game.shots[j];
                                 }
                             }
                         }
@@ -579,23 +579,23 @@ namespace ElleVan
                         switch (command)
                         {
                             case 2291:
-                                game.asteroids[game.nasteroids++].set(tempShotX, tempShotY, 1, tempShotSize);
+                                game.asteroids[game.nasteroids++].set(beamX, beamY, 1, beamScale);
                                 break;
                             case 2303:
-                                game.asteroids[game.nasteroids++].set(tempShotX, tempShotY, 2, tempShotSize);
+                                game.asteroids[game.nasteroids++].set(beamX, beamY, 2, beamScale);
                                 break;
                             case 2317:
-                                game.asteroids[game.nasteroids++].set(tempShotX, tempShotY, 3, tempShotSize);
+                                game.asteroids[game.nasteroids++].set(beamX, beamY, 3, beamScale);
                                 break;
                             case 2330:
-                                game.asteroids[game.nasteroids++].set(tempShotX, tempShotY, 4, tempShotSize);
+                                game.asteroids[game.nasteroids++].set(beamX, beamY, 4, beamScale);
                                 break;
                             case 2345:
                                 game.saucer_present = true;
-                                game.saucer_x = tempShotX;
-                                game.saucer_y = tempShotY;
-                                game.saucer_size = tempShotSize;
-                                game.saucer.set(tempShotX, tempShotY, tempShotSize);
+                                game.saucer_x = beamX;
+                                game.saucer_y = beamY;
+                                game.saucer_size = beamScale;
+                                game.saucer.set(beamX, beamY, beamScale);
                                 break;
                         }
                         break;
@@ -618,58 +618,58 @@ namespace ElleVan
                         if ((vector[iterator + 1] & 0x400) != 0) vectorY = -vectorY;
 
                         //read the upper bits of the second word
-                        enemyAngle = vector[iterator + 1] >> 12;
+                        brightness = vector[iterator + 1] >> 12;
 
                         //if the vector has no length and full intensity, then it is a shot
-                        if (vectorY == 0 && vectorX == 0 && enemyAngle == 15)
+                        if (vectorY == 0 && vectorX == 0 && brightness == 15)
                         {
                             // A zero-length vector whose second word has top nibble 15 is stored
                             // as a shot at the current position.
-                            game.shots[game.nshots++].set(tempShotX, tempShotY);
+                            game.shots[game.nshots++].set(beamX, beamY);
                         }
 
                         //If the vector belongs to the ship, then read the ship's direction
-                        if (temp == 6 && enemyAngle == 12 && vectorY != 0 && vectorX != 0)
+                        if (opcode == 6 && brightness == 12 && vectorY != 0 && vectorX != 0)
                         {
                             // The ship is read from two consecutive opcode-6 vectors of brightness
                             // 12. The first is held in temporaryDX/DY, and the second gives the
-                            // heading as their difference. Any other vector in between drops myR
-                            // from 1 back to 0. Once myR is 2, later matches are ignored, so only
-                            // the first such pair in a frame counts.
-                            switch (myR)
+                            // heading as their difference. Any other vector in between drops
+                            // shipVectors from 1 back to 0. Once shipVectors is 2, later matches are
+                            // ignored, so only the first such pair in a frame counts.
+                            switch (shipVectors)
                             {
 
                                 case 0:
                                     temporaryDX = vectorY;
                                     temporaryDY = vectorX;
-                                    myR++;
+                                    shipVectors++;
                                     break;
                                 case 1:
                                     game.ship_present = true;
-                                    game.ship_x = tempShotX;
-                                    game.ship_y = tempShotY;
+                                    game.ship_x = beamX;
+                                    game.ship_y = beamY;
                                     // DX is built from the vectorY components and DY from vectorX.
                                     // Example: first vector (x 3, y 5) and second (x 1, y -2) give
                                     // ship_dx = 5 - (-2) = 7 and ship_dy = 3 - 1 = 2.
                                     game.ship_dx = temporaryDX - vectorY;
                                     game.ship_dy = temporaryDY - vectorX;
-                                    game.ship.x = tempShotX;
-                                    game.ship.y = tempShotY;
+                                    game.ship.x = beamX;
+                                    game.ship.y = beamY;
                                     game.ship.gun_dx = vectorY;
                                     game.ship.gun_dy = vectorX;
-                                    myR++;
+                                    shipVectors++;
                                     break;
                             }
                         }
-                        else if (myR == 1) myR = 0;
+                        else if (shipVectors == 1) shipVectors = 0;
 
                         break;
                 }
                 // Opcodes 0 to 10 take two words and the rest take one, so a position pair at
                 // index 1 moves the next read to index 3. Words up to iterator + 1 are read while
                 // iterator stays below 513, so vectorram2 must hold at least 514 words.
-                if (temp <= 10) iterator += 1;
-                if (temp != 14) iterator += 1;
+                if (opcode <= 10) iterator += 1;
+                if (opcode != 14) iterator += 1;
             }
             return;
         }
